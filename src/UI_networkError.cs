@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections;
+
+public class UI_networkError : MonoBehaviour
+{
+	GameObject UIObj;
+
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+
+	public void Enter()
+	{
+		if(Application.loadedLevelName == "Home")
+		{
+			Application.LoadLevel("Home");
+		}
+		else
+		{
+			UIObj = Instantiate(Resources.Load("UIObj/UI_loading")) as GameObject;
+			StartCoroutine(ToHome());
+		}
+	}
+
+	IEnumerator ToHome()
+	{
+		yield return new WaitForSeconds(1);
+		Application.LoadLevel("Home");
+	}
+}

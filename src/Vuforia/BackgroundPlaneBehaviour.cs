@@ -1,0 +1,15 @@
+/*
+ * Concrete, empty subclass of Vuforia's BackgroundPlaneAbstractBehaviour, which supplies all of
+ * its behaviour.
+ */
+using UnityEngine;
+using Vuforia;
+using Boomlagoon.JSON;
+						
+								
+namespace Vuforia
+{
+	public class BackgroundPlaneBehaviour : BackgroundPlaneAbstractBehaviour
+	{
+	}
+}

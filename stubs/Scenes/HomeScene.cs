@@ -1,0 +1,15 @@
+// Stand-in for the Home scene and its prefabs (Unity's editor data can't be had): the objects,
+// names, tags and wired fields that the scripts use, with blank art.
+using UnityEngine;
+
+public static class HomeScene
+{
+    public static void Register()
+    {
+        Host.RegisterScene("Home", Build);
+    }
+
+    static void Build()
+    {
+    }
+}

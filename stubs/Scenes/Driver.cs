@@ -20,6 +20,8 @@ public static class Driver
     public static void RegisterScenes()
     {
         HomeScene.Register();
+        ARScene.Register();
+        VRScene.Register();
     }
 
     public static void Execute(string line)

@@ -4,12 +4,15 @@ using UnityEngine;
 
 public static class HomeScene
 {
+    /// <summary>The bundles the Home scene loads (BundleMain.HomeBundleName).</summary>
+    public static readonly string[] Bundles = { };
+
     public static void Register()
     {
-        Host.RegisterScene("Home", Build);
+        Host.RegisterScene("Home", Make);
     }
 
-    static void Build()
+    static void Make()
     {
     }
 }

@@ -21,6 +21,15 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
+        /// <summary>Does the editor's part: objects made inside are wired first and awoken later (or never, as prefabs).</summary>
+        public static void Edit(Action build)
+        {
+            bool was = building;
+            building = true;
+            try { build(); }
+            finally { building = was; }
+        }
+
         /// <summary>Registers a Resources path or bundle asset name; a GameObject leaves the scene as a prefab.</summary>
         public static void RegisterAsset(string key, Object asset)
         {

@@ -139,7 +139,6 @@ public class Info : MonoBehaviour {
                     ++a;
                 }
                 ++count;
-                ++a;
             }
 
             count = 0;
@@ -158,7 +157,6 @@ public class Info : MonoBehaviour {
                     ++a;
                 }
                 ++count;
-                ++a;
             }
         }
         else

@@ -8,6 +8,7 @@ public class VideoDownload : MonoBehaviour {
 	public int texNo;
 
 	void Start(){
+		ARMain.UITip_VideoDownload = gameObject;
 		UI_text.sprite = texs[texNo];
 	}
 

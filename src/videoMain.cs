@@ -705,6 +705,7 @@ public class VideoMain : MonoBehaviour
                 {
 					PlayerPrefs.SetInt("downloadFinishIDC" + bundleID, 1);
                 }
+				CheckStorage(downloadName, buttonId == 1 ? "A" : buttonId == 2 ? "B" : "C");
 				
                 StartCoroutine(LoadBundle(downloadName, buttonId));
 				 

@@ -40,6 +40,13 @@ public abstract class GameTest : IDisposable
     {
         Data = Path.Combine(Path.GetTempPath(), "game-tests", device + "-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Data);
+        Restart(device);
+    }
+
+    /// <summary>Starts the app afresh on a phone whose data folder stays (a second start; data: go back to an earlier phone's folder).</summary>
+    protected void Restart(string device = "phone1", string data = null)
+    {
+        if (data != null) Data = data;
         Environment.SetEnvironmentVariable("UNITY_DATA", Data);
         Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", device);
         ResetStatics();
@@ -93,6 +100,56 @@ public abstract class GameTest : IDisposable
     protected static GameObject Find(string path) { return Host.Find(path); }
     protected static T Part<T>(string path) { return Driver.Find(path).GetComponent<T>(); }
     protected static bool Shown(string path) { GameObject go = Host.Find(path); return go != null && go.activeInHierarchy; }
+
+    /// <summary>The example's start up to Home with its bundles loaded: splash, then consent (tick, Access) when asked.</summary>
+    protected static void StartHome()
+    {
+        Host.LoadScene("Home");
+        Do("wait 12.5");
+        if (Shown("Tip_access")) Do("set Tip_access/Toggle Toggle.isOn true", "call Home Home.Access");
+        Until(() => Part<CheckDoubleLogin>("bundleMain").enabled);
+    }
+
+    /// <summary>Registers an account in the open login dialog (UI_login) and goes back to its login view.</summary>
+    protected static void Register(string account, string password)
+    {
+        Do("call UI_login Member.NewMember", "set UI_login/register_input/input_registerAccount InputField.text " + account,
+            "set UI_login/register_input/input_registerPassword InputField.text " + password,
+            "set UI_login/register_input/input_checkPassword InputField.text " + password,
+            "set UI_login/register_input/UI_toggle Toggle.isOn true", "call UI_login Member.Register");
+        Until(() => Shown("UI_login/tip_text"));
+        Do("call UI_login Member.ToLogin");
+    }
+
+    /// <summary>Opens the verify link of the account's last mail, as the user does.</summary>
+    protected static void Verify(string account)
+    {
+        string mail = Server.Mails.FindLast(m => m.StartsWith("To: " + account + "\n") && m.Contains("verify.php"));
+        using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+            http.GetStringAsync(mail.Substring(mail.IndexOf("http")).Trim()).Wait();
+    }
+
+    /// <summary>Logs in through the login dialog (UI_login path) and waits until it closes.</summary>
+    protected static void LogIn(string account, string password, string dialog = "UI_login")
+    {
+        Do("set " + dialog + "/login_input/input_account InputField.text " + account,
+            "set " + dialog + "/login_input/input_password InputField.text " + password, "call " + dialog + " Member.Login");
+        Until(() => Find(dialog) == null);
+    }
+
+    /// <summary>From the start to Home, bundles loaded, a new verified account (goods from login, coin) logged in; returns its name.</summary>
+    // Then Do("call Home Home.ToVRAR", "call Home_ARVR(Clone) webview.ToAR") (or webview.ToVR) loads AR (or VR).
+    protected static string StartLoggedIn(string login = "0*0*0*0*0*0", int coin = 0)
+    {
+        string account = "u" + Guid.NewGuid().ToString("N").Substring(0, 12) + "@mail.example";
+        StartHome();
+        Register(account, "abc123");
+        Verify(account);
+        Server.Find(account).Goods = login.Split('*');
+        Server.Find(account).Coin = coin;
+        LogIn(account, "abc123");
+        return account;
+    }
 
     public void Dispose()
     {

@@ -1,5 +1,5 @@
 // The host's commands (the user's hands on the phone), shared by the example and the tests:
-// call, set, key, tap, swipe, touch, track, wait, tree, quit. Paths are object names joined by '/'.
+// call, set, key, tap, swipe, touch, track, wait, gyro X Y Z (rotation rate), tree, quit. Paths are object names joined by '/'.
 using System;
 using System.Globalization;
 using System.Reflection;
@@ -41,6 +41,7 @@ public static class Driver
                     ? Vuforia.TrackableBehaviour.Status.TRACKED : Vuforia.TrackableBehaviour.Status.NOT_FOUND);
                 break;
             case "wait": Wait(Number(w[1])); break;
+            case "gyro": Input.gyro.rotationRateUnbiased = new Vector3(Number(w[1]), Number(w[2]), Number(w[3])); break;
             case "tree": Console.Write(Tree()); break;
             case "quit": Host.QuitRequested = true; break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
@@ -71,11 +72,11 @@ public static class Driver
         return c;
     }
 
-    /// <summary>What a button, toggle or slider event does: Component.Method with its arguments.</summary>
+    /// <summary>What a button, toggle or slider event does: Component.Method with its arguments (or GameObject.SetActive).</summary>
     public static void Call(GameObject go, string member, string[] args)
     {
         string[] parts = member.Split('.');
-        Component c = Part(go, parts[0]);
+        object c = parts[0] == "GameObject" ? go : Part(go, parts[0]);
         foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
         {
             ParameterInfo[] ps = m.GetParameters();

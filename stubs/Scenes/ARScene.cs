@@ -78,7 +78,7 @@ public static class ARScene
     }
 
     /// <summary>A video fragment prefab, registered under its name (as a bundle asset or a Resources path).</summary>
-    static void Fragment(string name, int frames, bool isEnd)
+    public static void Fragment(string name, int frames, bool isEnd)
     {
         Build.Prefab(name, () =>
         {
@@ -90,7 +90,7 @@ public static class ARScene
     }
 
     /// <summary>A video's audio: an AudioSource that plays on awake.</summary>
-    static void AudioPrefab(string name)
+    public static void AudioPrefab(string name)
     {
         Build.Prefab(name, () =>
         {

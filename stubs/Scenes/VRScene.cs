@@ -39,7 +39,6 @@ public static class VRScene
         Host.RegisterScene("Photo", MakePhoto);
 
         Build.Prefab("UIObj/UI_drawCard", DrawCard);
-        Build.Prefab("UIObj/UI_downloading", Downloading);
         Build.Prefab("UI_infoFree", () => Info("UI_infoFree", "UI_VRMapFree"));
         Build.Prefab("UI_VRMapFree", () => Map("UI_VRMapFree", 1)); // map 1's cards, book, scene and photos
         Build.Prefab("UI_VRMap_Hide", MapHide);
@@ -59,11 +58,11 @@ public static class VRScene
         {
             Build.Prefab("UI_VRCard" + k, () => Card(k));
             if (k <= ARScene.Cards) continue;
-            Build.Prefab(Audio(k, 1), () => Build.Obj(Audio(k, 1)).AddComponent<AudioSource>().gameObject);
+            ARScene.AudioPrefab(Audio(k, 1));
             for (int v = 1; v <= 3; v++)
             {
                 string[] names = Video(k, v);
-                for (int f = 0; f < names.Length; f++) Build.Prefab(names[f], () => Fragment(names[f], f == names.Length - 1));
+                for (int f = 0; f < names.Length; f++) ARScene.Fragment(names[f], 4, f == names.Length - 1);
             }
         }
     }
@@ -106,19 +105,6 @@ public static class VRScene
         menu.tip_buyCoinFinish = Build.Obj("tip_buyCoinFinish", menuObj, false);
 
         Build.Obj("AuthorityTimer").AddComponent<AuthorityTimer>().MenuCS = menu;
-    }
-
-    /// <summary>The video download overlay: UI_animation flipping its frames, with a bar.</summary>
-    static GameObject Downloading()
-    {
-        GameObject root = Build.Obj("UI_downloading");
-        UI_animation anim = root.AddComponent<UI_animation>();
-        anim.UI_Obj = Build.Img("animation", root).gameObject;
-        anim.fragmentName = Build.Sprites("downloading", 4);
-        anim.speed = 10;
-        anim.barObj = Build.Obj("barObj", root, false);
-        anim.bar = Build.Img("bar", anim.barObj);
-        return root;
     }
 
     /// <summary>A map's info page: locked or unlocked look, buy and finish tips.</summary>
@@ -264,15 +250,6 @@ public static class VRScene
         GameObject root = Build.Obj(name);
         SpriteFragment f = root.AddComponent<SpriteFragment>();
         f.sprites.AddRange(Build.Sprites(name, frames));
-        f.isEnd = end;
-        return root;
-    }
-
-    static GameObject Fragment(string name, bool end)
-    {
-        GameObject root = Build.Obj(name);
-        VideoFragment f = root.AddComponent<VideoFragment>();
-        f.videoImages = Build.Frames(name + "_", 4);
         f.isEnd = end;
         return root;
     }

@@ -214,8 +214,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
-    {
-        public static void LoadScene(string name) { Application.LoadLevel(name); }
-    }
+    // Only named by a using directive in src/.
+    public static class SceneManager { }
 }

@@ -287,7 +287,6 @@ namespace UnityEngine
                 AwakeTree(copy);
                 return copy;
             }
-            if (original is Component comp) return ((GameObject)Instantiate(comp.gameObject)).GetComponent(comp.GetType());
             Object clone = (Object)Activator.CreateInstance(original.GetType());
             CopyFields(original, clone, new Dictionary<Object, Object>());
             clone.name = original.name + "(Clone)";

@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public static void Destroy(Object o) { if ((object)o != null) Host.destroyQueue.Add(o); }
         public static Object Instantiate(Object original) { return Host.Instantiate(original); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Host.Instantiate(original); }
     }
 
     public class GameObject : Object
@@ -169,9 +168,6 @@ namespace UnityEngine
 
         // Plain angles: a child's eulerAngles are its own, as the scripts read back what they set.
         public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }
-
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Transform FindChild(string name)
         {

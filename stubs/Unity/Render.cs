@@ -132,7 +132,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public float distance;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
@@ -159,7 +158,7 @@ namespace UnityEngine
                 Vector3 p = go.transform.position;
                 if (Math.Abs(ray.origin.x - p.x) > c.size.x / 2 || Math.Abs(ray.origin.y - p.y) > c.size.y / 2) continue;
                 float front = p.z - c.size.z / 2;
-                if (front < nearest) { nearest = front; hit.collider = c; hit.distance = front; }
+                if (front < nearest) { nearest = front; hit.collider = c; }
             }
             return hit.collider != null;
         }

@@ -249,7 +249,7 @@ public static class ARScene
         Build.Obj("BG", gyro);
     }
 
-    static VideoMain Video(GameObject go, int bundleID, string[] v1, string[] v2, string[] v3, string a1, string a2, string a3)
+    public static VideoMain Video(GameObject go, int bundleID, string[] v1, string[] v2, string[] v3, string a1, string a2, string a3)
     {
         VideoMain vm = go.AddComponent<VideoMain>();
         vm.bundleID = bundleID;

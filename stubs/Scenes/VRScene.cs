@@ -125,15 +125,8 @@ public static class VRScene
     {
         GameObject go = Build.Obj(name, parent);
         go.AddComponent<Renderer>();
-        VideoMain v = go.AddComponent<VideoMain>();
-        v.bundleID = VideoID(card);
-        v.video1Name = Video(card, 1);
-        v.video2Name = Video(card, 2);
-        v.video3Name = Video(card, 3);
-        v.audioName1 = Audio(card, 1);
-        v.audioName2 = Audio(card, 2);
-        v.audioName3 = Audio(card, 3);
-        v.defaultTex = new Texture2D(1, 1) { name = "default" + card };
+        VideoMain v = ARScene.Video(go, VideoID(card), Video(card, 1), Video(card, 2), Video(card, 3), Audio(card, 1), Audio(card, 2), Audio(card, 3));
+        v.defaultTex.name = "default" + card;
         return go;
     }
 

@@ -161,9 +161,14 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
         static MethodInfo Method(object o, string name)
         {
-            return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            (Type, string) key = (o.GetType(), name);
+            if (!methods.TryGetValue(key, out MethodInfo method))
+                methods[key] = method = key.Item1.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            return method;
         }
 
         static void Guard(Action action)

@@ -13,16 +13,7 @@ public class ARTests : GameTest
     /// Home's AR page to the AR scene with its bundles loaded; skips the tutorial when asked.</summary>
     static void ToAR(bool skip = true, string digits = null)
     {
-        if (digits == null) StartLoggedIn();
-        else
-        {
-            string account = "u" + Guid.NewGuid().ToString("N").Substring(0, 12) + "@mail.example";
-            StartHome();
-            Register(account, "abc123");
-            Verify(account);
-            Server.Grant(account, false, 0, 3600, digits);
-            LogIn(account, "abc123");
-        }
+        StartLoggedIn(arDigits: digits);
         Do("call Home Home.ToVRAR", "call Home_ARVR(Clone) webview.ToAR", "wait 1.1");
         Until(() => Application.loadedLevelName == "AR" && Find("UI_loading(Clone)") == null);
         if (skip) Do("call UI_ARInstruction(Clone) UI_instruction.Skip", "wait 0.1");

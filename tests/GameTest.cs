@@ -137,9 +137,10 @@ public abstract class GameTest : IDisposable
         Until(() => Find(dialog) == null);
     }
 
-    /// <summary>From the start to Home, bundles loaded, a new verified account (goods from login, coin) logged in; returns its name.</summary>
+    /// <summary>From the start to Home, bundles loaded, a new verified account (goods from login, coin, an AR authority
+    /// for series 0 when its end digits are given) logged in; returns its name.</summary>
     // Then Do("call Home Home.ToVRAR", "call Home_ARVR(Clone) webview.ToAR") (or webview.ToVR) loads AR (or VR).
-    protected static string StartLoggedIn(string login = "0*0*0*0*0*0", int coin = 0)
+    protected static string StartLoggedIn(string login = "0*0*0*0*0*0", int coin = 0, string arDigits = null)
     {
         string account = "u" + Guid.NewGuid().ToString("N").Substring(0, 12) + "@mail.example";
         StartHome();
@@ -147,6 +148,7 @@ public abstract class GameTest : IDisposable
         Verify(account);
         Server.Find(account).Goods = login.Split('*');
         Server.Find(account).Coin = coin;
+        if (arDigits != null) Server.Grant(account, false, 0, 3600, arDigits);
         LogIn(account, "abc123");
         return account;
     }

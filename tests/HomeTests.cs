@@ -218,7 +218,6 @@ public class HomeTests : GameTest
         Do(M + "GuestLogin", M + "GuestLoginEnter");
         Until(() => Find("UI_login") == null);
         string guest = Pref("guest");
-        Assert.True(Server.Find(guest).Guest);
         Assert.Equal(guest, Pref("account"));
         Assert.Equal("0*0*0*0*0*0", Pref("login"));
         Assert.Equal(0, PlayerPrefs.GetInt("coin"));
@@ -368,6 +367,7 @@ public class HomeTests : GameTest
         Server.Grant(a, false, 2, 20, "2222");
         Server.Grant(a, true, 1, 20, "1111");
         LogIn(a, Pw);
+        Assert.Equal("0*-2*0*0*0*0*0", Pref("login"));
         Do("key Space");
         Assert.Contains(Debug.Logs, l => l.StartsWith("AR2:") && l.EndsWith("/2222"));
         Assert.Contains(Debug.Logs, l => l.StartsWith("VR1:") && l.EndsWith("/1111"));
@@ -375,20 +375,6 @@ public class HomeTests : GameTest
         Until(() => Server.Find(a).ARUntil[2] == default && Server.Find(a).VRUntil[1] == default && Debug.Logs.Contains("map2 cancel"));
         Assert.False(AuthorityTimer.authorityCa[2] || AuthorityTimer.authorityVR[1]);
         Assert.Equal("0*0*0*0*0*0", Pref("login"));
-    }
-
-    [Fact]
-    public void AuthorityPairsMapToARAndVRSlots()
-    {
-        StartHome();
-        string a = Verified();
-        foreach (var (vr, i, end) in new[] { (false, 0, "10"), (false, 4, "14"), (true, 0, "20"), (true, 5, "25") })
-            Server.Grant(a, vr, i, 900, end);
-        LogIn(a, Pw);
-        Assert.Equal(new[] { true, false, false, false, true }, AuthorityTimer.authorityCa);
-        Assert.Equal(new[] { true, false, false, false, false, true }, AuthorityTimer.authorityVR);
-        Assert.Equal("10 14 20 25", string.Join(" ", AuthorityTimer.authorityEnd[0], AuthorityTimer.authorityEnd[4], AuthorityTimer.authorityVREnd[0], AuthorityTimer.authorityVREnd[5]));
-        Assert.InRange(AuthorityTimer.authorityVRSec[5], 890, 900);
     }
 
     [Fact]

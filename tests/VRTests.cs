@@ -131,7 +131,7 @@ public class VRTests : GameTest
         Assert.False(Shown("UI_backButton"));
         Assert.Equal(0, PlayerPrefs.GetInt("coin"));
         Assert.Equal(0, Server.Find(account).Coin);
-        Assert.Equal("0*-2*0*0*0*0", PlayerPrefs.GetString("login"));
+        Assert.Equal("0*-2*0*0*0*-2", PlayerPrefs.GetString("login"));
         // getAuthority's answer: five AR pairs, then six VR pairs.
         Assert.Equal(new[] { true, false, false, false, true }, AuthorityTimer.authorityCa);
         Assert.Equal(new[] { "1111", "5555" }, new[] { AuthorityTimer.authorityEnd[0], AuthorityTimer.authorityEnd[4] });

@@ -49,6 +49,7 @@ public static class Driver
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+    static string N(float f) { return f.ToString("0.##", CultureInfo.InvariantCulture); }
 
     static void Pointer(string x1, string y1, string x2, string y2)
     {
@@ -83,8 +84,7 @@ public static class Driver
             if (m.Name != parts[1] || ps.Length != args.Length) continue;
             object[] values = new object[ps.Length];
             for (int i = 0; i < ps.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
-            try { m.Invoke(c, values); }
-            catch (TargetInvocationException e) { Host.Errors.Add(e.InnerException.ToString()); Console.WriteLine("Exception: " + e.InnerException); }
+            Host.Guard(() => m.Invoke(c, values));
             return;
         }
         throw new ArgumentException(parts[0] + " has no method " + parts[1]);
@@ -109,7 +109,7 @@ public static class Driver
         return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>The screen: active objects with their texts, sprites, fill amounts and flags.</summary>
+    /// <summary>The screen: active objects with their texts, sprites, fill amounts, rotations, sizes, colours and flags.</summary>
     public static string Tree()
     {
         StringBuilder sb = new StringBuilder();
@@ -122,14 +122,23 @@ public static class Driver
             foreach (Component c in go.GetComponentsInChildren<Component>(true))
             {
                 if (c.gameObject != go) continue;
-                if (c is Text text) sb.Append(" text=\"" + text.text + "\"");
+                if (c is RectTransform rt)
+                {
+                    Vector3 e = rt.eulerAngles;
+                    if (e.x != 0 || e.y != 0 || e.z != 0) sb.Append(" rot=" + N(e.x) + "," + N(e.y) + "," + N(e.z));
+                    if (rt.sizeDelta.x != 100 || rt.sizeDelta.y != 100) sb.Append(" size=" + N(rt.sizeDelta.x) + "," + N(rt.sizeDelta.y));
+                }
+                else if (c is Text text) sb.Append(" text=\"" + text.text + "\"");
                 else if (c is InputField input) sb.Append(" input=\"" + input.text + "\"");
                 else if (c is Image image)
                 {
                     if (image.sprite != null) sb.Append(" sprite=" + image.sprite.name);
                     if (image.fillAmount != 1) sb.Append(" fill=" + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
                     if (image.color.a != 1) sb.Append(" alpha=" + image.color.a.ToString("0.00", CultureInfo.InvariantCulture));
+                    if (image.color.r != 1 || image.color.g != 1 || image.color.b != 1)
+                        sb.Append(" color=" + N(image.color.r) + "," + N(image.color.g) + "," + N(image.color.b));
                 }
+                else if (c is ScrollRect scroll && scroll.horizontalNormalizedPosition != 0) sb.Append(" scroll=" + N(scroll.horizontalNormalizedPosition));
                 else if (c is Toggle toggle) sb.Append(toggle.isOn ? " [x]" : " [ ]");
                 else if (c is Slider slider) sb.Append(" slider=" + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
                 else if (c is Renderer r && r.enabled)

@@ -13,7 +13,7 @@ namespace UnityEngine
         public static float timeScale = 1;
     }
 
-    public enum KeyCode { None, Escape, Space, D, T }
+    public enum KeyCode { Escape, Space, D }
 
     public class Gyroscope
     {
@@ -45,12 +45,22 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
-        public static int width = 1080, height = 1920;
-        public static int sleepTimeout = SleepTimeout.SystemSetting;
+        public static int width, height;
+        public static int sleepTimeout;
+
+        static Screen() { Load(); }
+        /// <summary>The screen size from UNITY_SCREEN (WIDTHxHEIGHT), 1080x1920 by default.</summary>
+        internal static void Load()
+        {
+            string size = Environment.GetEnvironmentVariable("UNITY_SCREEN");
+            string[] wh = (string.IsNullOrEmpty(size) ? "1080x1920" : size).Split('x');
+            width = int.Parse(wh[0]);
+            height = int.Parse(wh[1]);
+        }
     }
 
     public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
@@ -150,7 +160,6 @@ namespace UnityEngine
     {
         static readonly System.Random random = new System.Random();
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
     }
 
     public class YieldInstruction { }
@@ -167,7 +176,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public override string ToString() { return "(" + x + ", " + y + ")"; }
     }
 
     public struct Vector3
@@ -176,7 +184,6 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     /// <summary>Plain rotation: it keeps the Euler angles it was given, each in [0, 360).</summary>
@@ -196,13 +203,11 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1) { }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
         public static Color red { get { return new Color(1, 0, 0, 1); } }
         public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
         public static Color green { get { return new Color(0, 1, 0, 1); } }
-        public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
 
     public struct Rect
@@ -212,8 +217,5 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine.SceneManagement
-{
-    // Only named by a using directive in src/.
-    public static class SceneManager { }
-}
+// Only named by a using directive in src/.
+namespace UnityEngine.SceneManagement { }

@@ -71,7 +71,7 @@ namespace UnityEngine
             Time.time = 0; Time.deltaTime = 0;
             Application.loadedLevelName = string.Empty;
             Input.Clear();
-            Screen.width = 1080; Screen.height = 1920;
+            Screen.Load();
             PlayerPrefs.Load();
         }
 
@@ -111,10 +111,11 @@ namespace UnityEngine
         public static void PointerDown(float x, float y) { Input.Pointer(x, y, true); }
         public static void PointerUp(float x, float y) { Input.Pointer(x, y, false); }
 
-        /// <summary>Runs the pointer events of the object's EventTriggers, as a finger on it does.</summary>
+        /// <summary>Runs the pointer events of the object's EventTriggers, as a finger on it does: only on a shown object.</summary>
         public static void Touch(GameObject go)
         {
-            EventSystems.PointerEventData data = new EventSystems.PointerEventData(null);
+            if (!go.activeInHierarchy) return;
+            EventSystems.PointerEventData data = new EventSystems.PointerEventData();
             foreach (EventSystems.EventTrigger t in go.GetComponentsInChildren<EventSystems.EventTrigger>(false))
             {
                 if (t.gameObject != go) continue;
@@ -171,7 +172,7 @@ namespace UnityEngine
             return method;
         }
 
-        static void Guard(Action action)
+        internal static void Guard(Action action)
         {
             try { action(); }
             catch (Exception e)
@@ -282,20 +283,14 @@ namespace UnityEngine
         // ---- Instantiate: a deep copy whose inner references point at the copies ----
         internal static Object Instantiate(Object original)
         {
-            if (original is GameObject go)
-            {
-                Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-                GameObject copy = CopyTree(go, null, map);
-                copy.name = go.name + "(Clone)";
-                foreach (KeyValuePair<Object, Object> pair in map)
-                    if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
-                AwakeTree(copy);
-                return copy;
-            }
-            Object clone = (Object)Activator.CreateInstance(original.GetType());
-            CopyFields(original, clone, new Dictionary<Object, Object>());
-            clone.name = original.name + "(Clone)";
-            return clone;
+            GameObject go = (GameObject)original;
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            GameObject copy = CopyTree(go, null, map);
+            copy.name = go.name + "(Clone)";
+            foreach (KeyValuePair<Object, Object> pair in map)
+                if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+            AwakeTree(copy);
+            return copy;
         }
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)

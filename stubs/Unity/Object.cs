@@ -19,10 +19,8 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         public static void Destroy(Object o) { if ((object)o != null) Host.destroyQueue.Add(o); }
         public static Object Instantiate(Object original) { return Host.Instantiate(original); }
@@ -107,9 +105,9 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public override string name { get { return gameObject == null ? null : gameObject.name; } set { gameObject.name = value; } }
+        public override string name { get { return gameObject == null ? null : gameObject.name; } }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag { get { return gameObject.tag; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public Component GetComponent(string type) { return gameObject.GetComponent(type); }
@@ -160,11 +158,7 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 position
-        {
-            get { return parentT == null ? localPosition : parentT.position + localPosition; }
-            set { localPosition = parentT == null ? value : value - parentT.position; }
-        }
+        public Vector3 position { get { return parentT == null ? localPosition : parentT.position + localPosition; } }
 
         // Plain angles: a child's eulerAngles are its own, as the scripts read back what they set.
         public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value.x, value.y, value.z); } }

@@ -12,13 +12,12 @@ namespace UnityEngine
         public int width, height;
     }
 
-    public enum TextureFormat { RGB24, ARGB32, RGBA32 }
+    public enum TextureFormat { RGB24 }
 
     public class Texture2D : Texture
     {
         byte[] rgb;
 
-        public Texture2D() : this(1, 1) { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, false) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
@@ -101,7 +100,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         Material shared;
-        public Material material { get { return shared ?? (shared = new Material()); } set { shared = value; } }
+        public Material material { get { return shared ?? (shared = new Material()); } }
     }
 
     public class AudioSource : Behaviour
@@ -111,7 +110,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool isPlaying;
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Animator : Behaviour { }

@@ -1,5 +1,7 @@
 // Stand-in for Unity's UI and event system (UnityEngine.UI, UnityEngine.EventSystems): the widgets
 // hold the state that the scripts and the user set; the host calls an EventTrigger's pointer methods.
+using System;
+
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
@@ -10,7 +12,8 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1;
+        float fill = 1;
+        public float fillAmount { get { return fill; } set { fill = Math.Clamp(value, 0f, 1f); } }
     }
 
     public class Text : Graphic
@@ -18,11 +21,10 @@ namespace UnityEngine.UI
         public string text = string.Empty;
     }
 
-    public class Selectable : Behaviour { }
-    public class Button : Selectable { }
-    public class Toggle : Selectable { public bool isOn; }
-    public class Slider : Selectable { public float value; }
-    public class InputField : Selectable { public string text = string.Empty; }
+    public class Button : Behaviour { }
+    public class Toggle : Behaviour { public bool isOn; }
+    public class Slider : Behaviour { public float value; }
+    public class InputField : Behaviour { public string text = string.Empty; }
 
     public class ScrollRect : Behaviour
     {
@@ -32,12 +34,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : Behaviour { }
-
-    public class PointerEventData
-    {
-        public PointerEventData(EventSystem eventSystem) { }
-    }
+    public class PointerEventData { }
 
     public class EventTrigger : MonoBehaviour
     {

@@ -1,5 +1,7 @@
 // Stand-in for the Vuforia AR library: a trackable whose status the host sets (the phone's camera
-// sees or loses the marker), the abstract bases of src/Vuforia/, and the camera device's state.
+// sees or loses the marker), the abstract bases of src/Vuforia/, and the camera device's state
+// (printed, as the phone would show it: the direction it starts with, the focus mode it is set to).
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,7 +14,7 @@ namespace Vuforia
 
     public class TrackableBehaviour : MonoBehaviour
     {
-        public enum Status { NOT_FOUND, UNKNOWN, UNDEFINED, DETECTED, TRACKED, EXTENDED_TRACKED }
+        public enum Status { NOT_FOUND, DETECTED, TRACKED, EXTENDED_TRACKED }
 
         readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
         public Status CurrentStatus { get; private set; }
@@ -35,7 +37,7 @@ namespace Vuforia
     public class CameraDevice
     {
         public enum CameraDirection { CAMERA_DEFAULT, CAMERA_BACK, CAMERA_FRONT }
-        public enum FocusMode { FOCUS_MODE_NORMAL, FOCUS_MODE_TRIGGERAUTO, FOCUS_MODE_CONTINUOUSAUTO, FOCUS_MODE_INFINITY, FOCUS_MODE_MACRO }
+        public enum FocusMode { FOCUS_MODE_NORMAL, FOCUS_MODE_TRIGGERAUTO }
 
         public static CameraDevice Instance = new CameraDevice();
         public bool Initialized { get; private set; }
@@ -60,6 +62,7 @@ namespace Vuforia
         {
             if (!Initialized || Started) return false;
             Started = true;
+            Console.WriteLine("camera started: " + Direction);
             return true;
         }
         public bool Stop()
@@ -73,6 +76,7 @@ namespace Vuforia
         {
             if (!Started) return false;
             Focus = mode;
+            Console.WriteLine("camera focus: " + mode);
             return true;
         }
     }

@@ -18,12 +18,13 @@ namespace GameServer
         public bool Verified;
         public string[] Goods = { "0", "0", "0", "0", "0", "0" };
         public int Coin;
-        public bool Guest;
         // Authority records: default(DateTime) means none; digits are the end digits shown by the game.
         public DateTime[] ARUntil = new DateTime[5];
         public string[] ARDigits = new string[5];
         public DateTime[] VRUntil = new DateTime[6];
         public string[] VRDigits = new string[6];
+        // Maps that a VR authority unlocked (they were not bought): its cancel locks them again.
+        public bool[] VRUnlocked = new bool[6];
     }
 
     public class StubServer : IDisposable
@@ -69,6 +70,11 @@ namespace GameServer
                 {
                     a.VRUntil[index] = until;
                     a.VRDigits[index] = endDigits;
+                    if (a.Goods[index] == "0")
+                    {
+                        a.Goods[index] = "-2";
+                        a.VRUnlocked[index] = true;
+                    }
                 }
                 else
                 {
@@ -204,7 +210,6 @@ namespace GameServer
                     g.Password = "";
                     g.Device = form["deviceCode"];
                     g.Verified = true;
-                    g.Guest = true;
                     accounts[g.Name] = g;
                     return g.Name;
                 case "guestReplace.php":
@@ -252,12 +257,19 @@ namespace GameServer
                     int k = int.Parse(form["map"].Substring(3)) - 1; // "map" + (j+1)
                     a.VRUntil[k] = default(DateTime);
                     a.VRDigits[k] = null;
+                    if (a.VRUnlocked[k])
+                    {
+                        a.Goods[k] = "0";
+                        a.VRUnlocked[k] = false;
+                    }
                     return LoginString(a);
 
                 case "buy.php":
                     if (a == null)
                         return "no account";
-                    a.Goods[MapIndex(form["scene"])] = "-2";
+                    int m = MapIndex(form["scene"]);
+                    a.Goods[m] = "-2";
+                    a.VRUnlocked[m] = false;
                     a.Coin = int.Parse(form["coin"]);
                     return LoginString(a);
                 case "buyCoin.php":

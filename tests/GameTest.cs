@@ -155,7 +155,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
-        Assert.Empty(Host.Errors);
+        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
         try { Directory.Delete(Data, true); } catch (IOException) { }
     }
 }

@@ -55,9 +55,7 @@ namespace UnityEngine
                 return;
             }
             Application.loadedLevelName = name;
-            building = true;
-            try { build(); }
-            finally { building = false; }
+            Edit(build);
             foreach (GameObject go in roots.ToArray()) if (go.active) AwakeTree(go);
         }
 

@@ -135,10 +135,10 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        /// <summary>A ray from (p.x, p.y) straight into the screen.</summary>
+        /// <summary>A ray from the screen point, mapped onto the scene's 1080x1920 layout, straight into the screen.</summary>
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(new Vector3(position.x, position.y, float.MinValue), new Vector3(0, 0, 1));
+            return new Ray(new Vector3(position.x * 1080f / Screen.width, position.y * 1920f / Screen.height, float.MinValue), new Vector3(0, 0, 1));
         }
     }
 

@@ -76,6 +76,10 @@ public class VideoMain : MonoBehaviour
 	/// request, and in LoadBundle it is the number of bundles already waited on.
 	/// </summary>
 	public int downloadCount;
+	/// <summary>
+	/// Files DownloadBundle has saved since EnterDownload.
+	/// </summary>
+	private int savedCount;
 	public bool bundleLoading;
 
 	// load scene
@@ -613,6 +617,7 @@ public class VideoMain : MonoBehaviour
 		
 		sec = Time.time;
 		downloadCount = 0;
+		savedCount = 0;
 		
 		UIObj = (GameObject)Instantiate(Resources.Load("UIObj/UI_downloading"));
 		UIObj.GetComponent<UI_animation>().needBar =true;
@@ -675,9 +680,9 @@ public class VideoMain : MonoBehaviour
 				UIObj.GetComponent<UI_animation>().count = downloadCount;
 			}
 
-			// With 8 names and 5 started, the next three completions start files 5 to 7. The
-			// completion after that finds downloadCount equal to 8 and pushes it to 9, so only
-			// that call sets the flag and calls LoadBundle.
+			savedCount++;
+			// With 8 names and 5 started, the next three completions start files 5 to 7. Only the
+			// completion that finds all 8 files saved sets the flag and calls LoadBundle.
 			if (downloadCount < downloadName.Length )
 			{
 				StartCoroutine(DownloadBundle(downloadName[downloadCount]));
@@ -686,7 +691,7 @@ public class VideoMain : MonoBehaviour
 					downloadCount++;
 				}
 			}
-			else if (downloadCount == downloadName.Length)
+			else if (savedCount == downloadName.Length)
 			{
 				downloadCount++;
 				

@@ -39,6 +39,7 @@ public class BundleMain : MonoBehaviour
     float sec = 0;
 
     public int downloadCount = 0;
+    int savedCount = 0;
 
     GameObject photo;
 
@@ -275,6 +276,7 @@ public class BundleMain : MonoBehaviour
 
 
                     downloadCount = 0;
+                    savedCount = 0;
 
                     int maxI = 5;
                     if(SystemInfo.systemMemorySize < 1024)
@@ -294,6 +296,7 @@ public class BundleMain : MonoBehaviour
                     for (int i = 0; i < maxI; i++)
                     {
                         StartCoroutine(DownloadBundle(downloadList[i]));
+                        downloadCount++;
                     }
 
 
@@ -402,6 +405,7 @@ public class BundleMain : MonoBehaviour
             {
                 UIObj.GetComponent<UI_checking>().count = downloadCount;
             }
+            savedCount++;
             if (downloadCount < downloadList.Count)
             {
 
@@ -412,7 +416,7 @@ public class BundleMain : MonoBehaviour
                     downloadCount++;
                 }
             }
-            else if (downloadCount == downloadList.Count)
+            else if (savedCount == downloadList.Count)
             {
                 downloadCount++;
                 Debug.Log("download finish");
@@ -427,6 +431,8 @@ public class BundleMain : MonoBehaviour
         else
         {
             Debug.Log(www.error);
+            loadHomeBundleFinish = false;
+            Instantiate(Resources.Load("UIObj/UI_networkError"));
         }
     }
 

@@ -146,6 +146,11 @@ public class Member : MonoBehaviour {
 			tip.SetActive (true);
 			tip_text.SetActive (true);
 		}																								
+		else if( www.error != null )
+		{
+			image_text.sprite = sprite_text [11];
+			tip.SetActive (true);
+		}
 
 		UI_tipNotyet.SetActive (false);
 		Destroy (UI_loading);
@@ -176,6 +181,7 @@ public class Member : MonoBehaviour {
 		else																							
 		{
 			Debug.Log (www.error);
+			Destroy (UI_loading);
 			image_text.sprite = sprite_text [11];
 			tip.SetActive (true);
 		}	
@@ -198,7 +204,7 @@ public class Member : MonoBehaviour {
 		form.AddField("password" , Md5Sum (input_password.text));										
 		form.AddField("deviceCode" , SystemInfo.deviceUniqueIdentifier);								
 
-		WWW www = new WWW("http://app-server.example/app/login.php" , form);							
+		WWW www = new WWW("https://app-server.example/app/login.php" , form);							
 		yield return www;																				
 
 		if( www.error == null )																			
@@ -266,6 +272,7 @@ public class Member : MonoBehaviour {
 		else																							
 		{
 			Debug.Log (www.error);
+			Destroy (UI_loading);
 			image_text.sprite = sprite_text [11];
 			tip.SetActive (true);
 		}	
@@ -296,6 +303,15 @@ public class Member : MonoBehaviour {
 
 		WWW www = new WWW("http://app-server.example/app/doubleLogin.php" , form);							
 		yield return www;
+
+		if( www.error != null )
+		{
+			Debug.Log (www.error);
+			Destroy (UI_loading);
+			image_text.sprite = sprite_text [11];
+			tip.SetActive (true);
+			yield break;
+		}
 
 		goodsStatus = null;																
 		goodsStatus = tempDoubleLogin.Split ('*');												
@@ -441,7 +457,7 @@ public class Member : MonoBehaviour {
 		form.AddField("password" , Md5Sum (input_registerPassword.text));
 		form.AddField("deviceCode" , SystemInfo.deviceUniqueIdentifier);
 
-		WWW www = new WWW("http://app-server.example/app/register.php" , form);							
+		WWW www = new WWW("https://app-server.example/app/register.php" , form);							
 		yield return www;
 
 		Destroy (UI_loading);
@@ -532,7 +548,7 @@ public class Member : MonoBehaviour {
 			form_guestReplace.AddField ("account", input_account.text);
 			form_guestReplace.AddField ("guest", PlayerPrefs.GetString ("guest"));
 			form_guestReplace.AddField ("password", Md5Sum(input_password.text));
-			WWW www_guestReplace = new WWW ("http://app-server.example/app/guestReplace.php", form_guestReplace);							
+			WWW www_guestReplace = new WWW ("https://app-server.example/app/guestReplace.php", form_guestReplace);							
 			yield return www_guestReplace;																				
 			if (www_guestReplace.error == null) {										
 				Debug.Log (www_guestReplace.text); 
@@ -602,6 +618,9 @@ public class Member : MonoBehaviour {
 		else																							
 		{
 			Debug.Log (www.error);
+			Destroy (UI_loading);
+			image_text.sprite = sprite_text [11];
+			tip.SetActive (true);
 		}	
 	}
 

@@ -17,7 +17,7 @@ public class ShowGruop : MonoBehaviour
 			if(timer < animationAssets.GetComponent<VideoFragment>().videoImages.Count - 1){
 				timer += 10 * Time.deltaTime;
 
-				this.GetComponent<Renderer>().material.mainTexture = animationAssets.GetComponent<VideoFragment>().videoImages[Mathf.FloorToInt(timer)];
+				this.GetComponent<Renderer>().material.mainTexture = animationAssets.GetComponent<VideoFragment>().videoImages[Mathf.Min(Mathf.FloorToInt(timer), animationAssets.GetComponent<VideoFragment>().videoImages.Count - 1)];
 
 				if(timer >= 11){
 					if(this.transform.parent.GetComponent<Renderer>().enabled == false){

@@ -42,6 +42,7 @@ public class UI_showDrawCard : MonoBehaviour
 		
 		if (w.error != null)
 		{
+			Instantiate(Resources.Load("UIObj/Tip_networkError"));
 			yield break;	
 		}
 		else

@@ -17,15 +17,18 @@ public class VRHideArea : MonoBehaviour {
         string[] hideCardAccount = PlayerPrefs.GetString("login").Split('*');
         for (int a = 0; a < 6; a++)
         {
-            if (hideCardAccount[a] != "0")
+            if (hideCardAccount[a] != "0" && hideCardAccount[a] != "-2")
             {
                 string[] SetNum = hideCardAccount[a].Split('&');
 
-                hideCard[(int.Parse(SetNum[0]) - 1)].transform.parent = pos[a].transform;
-                hideCard[(int.Parse(SetNum[0]) - 1)].GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-                hideCard[(int.Parse(SetNum[0]) - 1)].GetComponent<HideTransfer>().hide_mapID = a;
-                hideCard[(int.Parse(SetNum[0]) - 1)].GetComponent<HideTransfer>().VRMainCS = VRMainCS;
-                hideCard[(int.Parse(SetNum[0]) - 1)].SetActive(true);
+                if (SetNum[0] != "-1")
+                {
+                    hideCard[(int.Parse(SetNum[0]) - 1)].transform.parent = pos[a].transform;
+                    hideCard[(int.Parse(SetNum[0]) - 1)].GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+                    hideCard[(int.Parse(SetNum[0]) - 1)].GetComponent<HideTransfer>().hide_mapID = a;
+                    hideCard[(int.Parse(SetNum[0]) - 1)].GetComponent<HideTransfer>().VRMainCS = VRMainCS;
+                    hideCard[(int.Parse(SetNum[0]) - 1)].SetActive(true);
+                }
 
                 hideCard[(int.Parse(SetNum[1]) - 1)].transform.parent = pos[a + 6].transform;
                 hideCard[(int.Parse(SetNum[1]) - 1)].GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);

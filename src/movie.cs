@@ -26,7 +26,7 @@ public class movie : MonoBehaviour
 	if (timer < movieImages.Count - 1)
 		{
 			timer += 10 * Time.deltaTime;
-			GetComponent<Renderer>().material.mainTexture = movieImages[Mathf.FloorToInt(timer)];
+			GetComponent<Renderer>().material.mainTexture = movieImages[Mathf.Min(Mathf.FloorToInt(timer), movieImages.Count - 1)];
 		}
 		else
 		{

@@ -80,6 +80,10 @@ public class VideoMain : MonoBehaviour
 	/// Files DownloadBundle has saved since EnterDownload.
 	/// </summary>
 	private int savedCount;
+	/// <summary>
+	/// The LoadBundle coroutine last started, which a BundleMain error stops.
+	/// </summary>
+	private IEnumerator loadRoutine;
 	public bool bundleLoading;
 
 	// load scene
@@ -216,15 +220,15 @@ public class VideoMain : MonoBehaviour
 		{
 			if (buttonId == 1)
 			{
-				StopCoroutine( LoadBundle(video1Name,1));
+				StopCoroutine(loadRoutine);
 			}
 			else if (buttonId == 2)
 			{
-				StopCoroutine( LoadBundle(video2Name,2));
+				StopCoroutine(loadRoutine);
 			}
 			else
 			{
-				StopCoroutine( LoadBundle(video3Name,3));
+				StopCoroutine(loadRoutine);
 			}
 			BundleMain.BMError = false;
 			playing =false;
@@ -293,7 +297,7 @@ public class VideoMain : MonoBehaviour
 				// after each wait.
 				UIObj.GetComponent<UI_animation>().totalCount = video1Name.Length;
 				downloadCount =0;
-				StartCoroutine(LoadBundle(video1Name,1));
+				StartCoroutine(loadRoutine = LoadBundle(video1Name,1));
 			}
 		}
 		else
@@ -372,7 +376,7 @@ public class VideoMain : MonoBehaviour
 					UIObj.GetComponent<UI_animation>().needBar =true;
 					UIObj.GetComponent<UI_animation>().totalCount = video2Name.Length;
 					downloadCount =0;
-					StartCoroutine(LoadBundle(video2Name,2));
+					StartCoroutine(loadRoutine = LoadBundle(video2Name,2));
 					break;
 				}
 			}
@@ -444,7 +448,7 @@ public class VideoMain : MonoBehaviour
 					UIObj.GetComponent<UI_animation>().needBar =true;
 					UIObj.GetComponent<UI_animation>().totalCount = video3Name.Length;
 					downloadCount =0;
-					StartCoroutine(LoadBundle(video3Name,3));
+					StartCoroutine(loadRoutine = LoadBundle(video3Name,3));
 					break;
 				}
 			}
@@ -657,7 +661,8 @@ public class VideoMain : MonoBehaviour
     /// <summary>
     /// Builds the URL from BundleMain.domainName, the "bundleVersion" preference and the bundle
     /// name, then saves the bytes under persistentDataPath/AssetBundle with the same file name. On
-    /// error it only logs, and no follow-on download starts.
+    /// error it removes the downloading UI and releases VRMain.backPause and ARMain.downloading, and
+    /// no follow-on download starts.
     /// </summary>
     private IEnumerator DownloadBundle(string bundleName)
     {
@@ -712,7 +717,7 @@ public class VideoMain : MonoBehaviour
                 }
 				CheckStorage(downloadName, buttonId == 1 ? "A" : buttonId == 2 ? "B" : "C");
 				
-                StartCoroutine(LoadBundle(downloadName, buttonId));
+                StartCoroutine(loadRoutine = LoadBundle(downloadName, buttonId));
 				 
 			}
             www = null;
@@ -720,6 +725,9 @@ public class VideoMain : MonoBehaviour
         else
         {
 			Debug.Log(www.error);
+			Destroy(UIObj);
+			VRMain.backPause = false;
+			ARMain.downloading = false;
 		}
     }
 

@@ -27,7 +27,7 @@ public class VideoPlay : MonoBehaviour
 		if (timer < videoImages.Count - 1)
 		{
 			timer += speed * Time.deltaTime;
-			GetComponent<Renderer>().material.mainTexture = videoImages[Mathf.FloorToInt(timer)];
+			GetComponent<Renderer>().material.mainTexture = videoImages[Mathf.Min(Mathf.FloorToInt(timer), videoImages.Count - 1)];
 		}
 		else
 		{

@@ -95,7 +95,10 @@ public class ARTests : GameTest
     public void A4_ACardVideoDownloadsLoadsAndPlaysWithItsAudioAndStopsWhenLost()
     {
         ToAR();
-        Do("track Card1 on", "wait 0.1", "tap 90 300", "call ARCamera TrackMarker.ClickButton1");
+        Do("track Card1 on", "wait 0.1", "tap 90 300");
+        Offline(() => { Do("call ARCamera TrackMarker.ClickButton1"); Until(() => Find("UI_downloading(Clone)") == null); });
+        Assert.False(ARMain.downloading || VRMain.backPause);
+        Do("call ARCamera TrackMarker.ClickButton1");
         Assert.True(Shown("UI_downloading(Clone)"));
         PhoneUntil(() => Video("Card1/videoMain").playing);
         Assert.Equal(1, PlayerPrefs.GetInt("downloadFinishIDA1"));
@@ -185,6 +188,12 @@ public class ARTests : GameTest
         Assert.Null(Find("Map1/scene/movie"));
         Assert.Equal(9, Find("Gyro").transform.eulerAngles.y, 3);
         Assert.Equal("30.00 FPS", Part<Text>("ARCamera/FPS").text);
+
+        // A slow frame near the end holds the last frame.
+        UnityEngine.Object.Instantiate(Find("Map1/scene/VideoPlay"));
+        Do("wait 0.6");
+        Host.Frame(0.3f);
+        Assert.Equal("VideoPlay_7", Tex("VideoPlay(Clone)"));
     }
 
     [Fact]

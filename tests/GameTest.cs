@@ -97,6 +97,15 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>Runs the steps with the server out of reach, so every request fails as with no network.</summary>
+    protected static void Offline(Action steps)
+    {
+        string live = Environment.GetEnvironmentVariable("WWW_SERVER");
+        Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:1");
+        try { steps(); }
+        finally { Environment.SetEnvironmentVariable("WWW_SERVER", live); }
+    }
+
     protected static GameObject Find(string path) { return Host.Find(path); }
     protected static T Part<T>(string path) { return Driver.Find(path).GetComponent<T>(); }
     protected static bool Shown(string path) { GameObject go = Host.Find(path); return go != null && go.activeInHierarchy; }

@@ -1,5 +1,6 @@
 // Home scene jobs H1-H16 and the small parts of S2, driven as a user does, on the server stand-in.
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -83,8 +84,13 @@ public class HomeTests : GameTest
     [Fact]
     public void H3_FirstStartDownloadsSecondDownloadsNothing()
     {
-        StartHome();
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(TextWriter.Synchronized(log));
+        try { StartHome(); }
+        finally { Console.SetOut(console); }
         Assert.Equal(HomeScene.Bundles.Concat(ARScene.Bundles).Concat(VRScene.Bundles), Bundles().downloadList);
+        Assert.Equal(Bundles().downloadList.Count + 1, log.ToString().Split('\n').Count(l => l.Contains(".assetBundle -> 200")));
         Assert.All(HomeScene.Bundles, b => Assert.NotNull(DownloadManager.Instance.GetWWW(b + ".assetBundle").assetBundle));
         Assert.Null(Find("UI_checking(Clone)"));
         Assert.True(Shown("UI_login") && Shown("UI_bottom"));
@@ -133,6 +139,9 @@ public class HomeTests : GameTest
         Assert.Equal("text4", Tip());
         TryLogin(a, "wrong1");
         Assert.Equal("text1", Tip());
+        Offline(() => TryLogin(a, Pw));
+        Assert.Equal("text11", Tip());
+        Assert.Null(Find("UI_loading(Clone)"));
         TryLogin(NewName(), Pw);
         Assert.Equal("text1", Tip());
         TryLogin(a, Pw);
@@ -215,6 +224,9 @@ public class HomeTests : GameTest
         Assert.True(Shown(L + "UI_tipGuestLogin"));
         Do(M + "GuestLoginCancel");
         Assert.False(Shown(L + "UI_tipGuestLogin"));
+        Offline(() => { Do(M + "GuestLogin", M + "GuestLoginEnter"); Until(() => Shown(L + "tip")); });
+        Assert.Equal("text11", Tip());
+        Assert.Null(Find("UI_loading(Clone)"));
         Do(M + "GuestLogin", M + "GuestLoginEnter");
         Until(() => Find("UI_login") == null);
         string guest = Pref("guest");
@@ -380,21 +392,29 @@ public class HomeTests : GameTest
     [Fact]
     public void H16_NetworkErrorEnterReloadsHome()
     {
-        string live = Environment.GetEnvironmentVariable("WWW_SERVER");
-        try
+        Offline(() =>
         {
-            Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:1");
             Host.LoadScene("Home");
             Do("wait 12.5", "set Tip_access/Toggle Toggle.isOn true", H + "Access");
             Until(() => Shown("UI_networkError(Clone)") && Host.Errors.Count > 0);
-        }
-        finally { Environment.SetEnvironmentVariable("WWW_SERVER", live); }
+        });
         // The check stops there: it counts on UI_checking in the object that now holds the error tip.
         Assert.Contains("NullReferenceException", Assert.Single(Host.Errors));
         Host.Errors.Clear();
         Do("call UI_networkError(Clone) UI_networkError.Enter", "wait 0.1");
         Assert.Null(Find("UI_networkError(Clone)"));
         Until(() => Part<CheckDoubleLogin>("bundleMain").enabled);
+        Assert.True(Shown("UI_login"));
+
+        // The network goes after BM.data, before the bundles: the tip's Enter checks them again.
+        Phone("phone2");
+        Host.LoadScene("Home");
+        Do("wait 12.5", "set Tip_access/Toggle Toggle.isOn true", H + "Access");
+        Until(() => File.Exists(Path.Combine(Data, "AssetBundle", "BM.data")));
+        Offline(() => Until(() => Shown("UI_networkError(Clone)")));
+        Do("call UI_networkError(Clone) UI_networkError.Enter", "wait 0.1");
+        Until(() => Find("UI_checking(Clone)") == null);
+        Assert.All(HomeScene.Bundles, b => Assert.NotNull(DownloadManager.Instance.GetWWW(b + ".assetBundle").assetBundle));
         Assert.True(Shown("UI_login"));
     }
 

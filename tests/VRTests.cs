@@ -149,6 +149,12 @@ public class VRTests : GameTest
     public void V5_ABoughtMapDrawsTwoHiddenCardsOnVRStartThenShowsItsEffect()
     {
         EnterVR("3&4*-2*0*0*0*0");
+        string login = PlayerPrefs.GetString("login");
+        Offline(() => { Do("swipe 540 1000 540 700"); Until(() => Shown("Tip_networkError(Clone)")); });
+        Do("call Tip_networkError(Clone) UI_networkError.Enter", "wait 1.1");
+        Assert.Equal("Home", Application.loadedLevelName);
+        Assert.Equal(login, PlayerPrefs.GetString("login"));
+        ToVR();
         Assert.Equal(1, VRMain.drawCardRound);
         Do("key Escape", "wait 2");
         Assert.Equal("VR", Application.loadedLevelName);
@@ -250,6 +256,12 @@ public class VRTests : GameTest
         Assert.True(Shown("UI_hideArea(Clone)/scrollView/pos2/card9") && Shown("UI_BG"));
         Do("key Escape", "wait 0.1");
         Assert.True(Shown("Convas_menu"));
+
+        // An undrawn map (-2) and a half-drawn one (-1&5), as the draw leaves them.
+        PlayerPrefs.SetString("login", "0*9&8*-2*-1&5*0*0");
+        Do("call Convas_menu Menu.OpenHideArea", "wait 0.1");
+        Assert.True(Shown("UI_hideArea(Clone)/scrollView/pos2/card9") && Shown("UI_hideArea(Clone)/scrollView/pos10/card5"));
+        Assert.Equal(3, Find("UI_hideArea(Clone)").GetComponentsInChildren<HideTransfer>(false).Length);
     }
 
     [Fact]

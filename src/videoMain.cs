@@ -218,18 +218,7 @@ public class VideoMain : MonoBehaviour
 		// progress UI and releasing VRMain.backPause.
 		if (BundleMain.BMError)
 		{
-			if (buttonId == 1)
-			{
-				StopCoroutine(loadRoutine);
-			}
-			else if (buttonId == 2)
-			{
-				StopCoroutine(loadRoutine);
-			}
-			else
-			{
-				StopCoroutine(loadRoutine);
-			}
+			StopCoroutine(loadRoutine);
 			BundleMain.BMError = false;
 			playing =false;
 			loadFinish = false;

@@ -650,8 +650,8 @@ public class VideoMain : MonoBehaviour
     /// <summary>
     /// Builds the URL from BundleMain.domainName, the "bundleVersion" preference and the bundle
     /// name, then saves the bytes under persistentDataPath/AssetBundle with the same file name. On
-    /// error it removes the downloading UI and releases VRMain.backPause and ARMain.downloading, and
-    /// no follow-on download starts.
+    /// error it removes the downloading UI it was started under and releases VRMain.backPause and
+    /// ARMain.downloading, and no follow-on download starts.
     /// </summary>
     private IEnumerator DownloadBundle(string bundleName)
     {
@@ -661,6 +661,7 @@ public class VideoMain : MonoBehaviour
 		url = BundleMain.domainName + "/XKO/AssetBundle/Android/" + version + "/" + bundleName + ".assetBundle";
 		
         WWW www = new WWW(url);
+		GameObject overlay = UIObj;
 
         yield return www;
 
@@ -714,9 +715,13 @@ public class VideoMain : MonoBehaviour
         else
         {
 			Debug.Log(www.error);
-			Destroy(UIObj);
-			VRMain.backPause = false;
-			ARMain.downloading = false;
+			// A request left over from an earlier download leaves a newer one's UI alone.
+			if (overlay == UIObj)
+			{
+				Destroy(UIObj);
+				VRMain.backPause = false;
+				ARMain.downloading = false;
+			}
 		}
     }
 

@@ -99,13 +99,6 @@ public class PhotoMain : MonoBehaviour {
 			Debug.Log("did save to gallery: " + didSave);
 		}));
 	}
-    private static Action<string> ds;
-
-    private static void dt(string path){
-        var didSave = EtceteraAndroid.saveImageToGallery(path, "BRIBEVIA");
-        Debug.Log("did save to gallery: " + didSave);
-    }
-
     IEnumerator saveScreenshotToSDCard(System.Action<string> completionHandler)
 	{
         yield return new WaitForEndOfFrame();

@@ -192,9 +192,7 @@ public class BundleMain : MonoBehaviour
 
                 if (!File.Exists(Application.persistentDataPath + "/AssetBundle/BM.data"))
                 {
-                    string url = string.Empty;
-
-                    url = domainName + "/XKO/AssetBundle/Android/" + bundleVersion + "/BM.data";
+                    string url = domainName + "/XKO/AssetBundle/Android/" + bundleVersion + "/BM.data";
 
                     Debug.Log(url);
                     www = new WWW(url);
@@ -391,9 +389,7 @@ public class BundleMain : MonoBehaviour
 
     IEnumerator DownloadBundle(string bundleName)
     {
-        string url = string.Empty;
-
-        url = domainName + "/XKO/AssetBundle/Android/" + bundleVersion + "/" + bundleName + ".assetBundle";
+        string url = domainName + "/XKO/AssetBundle/Android/" + bundleVersion + "/" + bundleName + ".assetBundle";
         WWW www = new WWW(url);
         yield return www;
 

@@ -49,7 +49,7 @@ public class CardInfo : MonoBehaviour
 	{
 		if(assingMap != null){
 			if(assingMap.GetComponent<Vuforia.DefaultTrackableEventHandler>().isTracked){
-				(assingMap.GetComponent("MapInfo") as MapInfo).DisableCard();
+				assingMap.GetComponent<MapInfo>().DisableCard();
 			}else{
 				this.EnableObj();
 			}

@@ -12,7 +12,7 @@ public class HUDFPS : MonoBehaviour
 
     void Start()
     {
-        textScript = (Text)GetComponent(typeof(Text));
+        textScript = GetComponent<Text>();
 
         timeleft = updateInterval;
     }
@@ -26,8 +26,7 @@ public class HUDFPS : MonoBehaviour
         if (timeleft <= 0.0)
         {
             var fps = accum / frames;
-            var format = System.String.Format("{0:F2} FPS", fps);
-            textScript.text = format;
+            textScript.text = System.String.Format("{0:F2} FPS", fps);
 
             if (fps < 10)
             {

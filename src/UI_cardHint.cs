@@ -62,9 +62,7 @@ public class UI_cardHint : MonoBehaviour
 			}
 			else
 			{
-				bool isEnd;
-				
-				isEnd = videoObj.GetComponent<VideoFragment>().isEnd;
+				bool isEnd = videoObj.GetComponent<VideoFragment>().isEnd;
 				
 				Destroy(videoObj);
 				Resources.UnloadUnusedAssets();

@@ -19,8 +19,8 @@ public class VideoLookAt : MonoBehaviour {
     public GameObject lookatObj;
     // Use this for initialization
     void Awake () {
-        defaultRotationPeople = new Vector3(this.transform.localRotation.eulerAngles.x, this.transform.localRotation.eulerAngles.y, this.transform.localRotation.eulerAngles.z);
-        defaultRotationCenter = new Vector3(center.transform.localRotation.eulerAngles.x, center.transform.localRotation.eulerAngles.y, center.transform.localRotation.eulerAngles.z);
+        defaultRotationPeople = this.transform.localRotation.eulerAngles;
+        defaultRotationCenter = center.transform.localRotation.eulerAngles;
     }
 
     void Start()
@@ -40,7 +40,7 @@ public class VideoLookAt : MonoBehaviour {
     public void Reset()
     {
         this.transform.parent.transform.eulerAngles = new Vector3(0, 0, 0);
-        this.transform.eulerAngles = new Vector3(defaultRotationPeople.x, defaultRotationPeople.y, defaultRotationPeople.z);
-        center.transform.eulerAngles = new Vector3(defaultRotationCenter.x, defaultRotationCenter.y, defaultRotationCenter.z);
+        this.transform.eulerAngles = defaultRotationPeople;
+        center.transform.eulerAngles = defaultRotationCenter;
     }
 }

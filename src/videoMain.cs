@@ -291,7 +291,6 @@ public class VideoMain : MonoBehaviour
 		}
 		else
 		{	
-			downloadName = null;
 			// EnterDownload reads downloadName, so it must be set first.
 			downloadName = video1Name;
 			EnterDownload();
@@ -372,7 +371,6 @@ public class VideoMain : MonoBehaviour
 		}
 		else
 		{	
-			downloadName = null;
 			downloadName = video2Name;
 			EnterDownload();
 		}
@@ -444,7 +442,6 @@ public class VideoMain : MonoBehaviour
 		}
 		else
 		{	
-			downloadName = null;
 			downloadName = video3Name;
 			EnterDownload();
 		}
@@ -655,10 +652,9 @@ public class VideoMain : MonoBehaviour
     /// </summary>
     private IEnumerator DownloadBundle(string bundleName)
     {
-		string url = string.Empty;
 		string version = PlayerPrefs.GetString("bundleVersion");
 
-		url = BundleMain.domainName + "/XKO/AssetBundle/Android/" + version + "/" + bundleName + ".assetBundle";
+		string url = BundleMain.domainName + "/XKO/AssetBundle/Android/" + version + "/" + bundleName + ".assetBundle";
 		
         WWW www = new WWW(url);
 		GameObject overlay = UIObj;
@@ -741,8 +737,6 @@ public class VideoMain : MonoBehaviour
 
 		if (storageCount == totalStorage)
 		{
-			int outTag = 0;
-
             if (storageTag >= totalStorage - 1 )
 			{
                 storageTag = 0;
@@ -752,9 +746,7 @@ public class VideoMain : MonoBehaviour
                 storageTag++;
             }
 
-			outTag = storageTag;
-			
-			string[] packBundle = PlayerPrefsX.GetStringArray("storage" + outTag);
+			string[] packBundle = PlayerPrefsX.GetStringArray("storage" + storageTag);
 
 
             // The tag's first character picks the flag family, and packBundle[1] holds the
@@ -782,7 +774,6 @@ public class VideoMain : MonoBehaviour
 
 
 			
-			packBundle = null;
 			packBundle = new string[ bundleName.Length + 2 ];
 			packBundle[0] = buttonID;
             packBundle[1] = bundleID.ToString();

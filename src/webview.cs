@@ -58,7 +58,7 @@ public class webview : MonoBehaviour
 	public void ToAR()
 	{
 		StartCoroutine (StartAR());
-		GameObject loading = (GameObject)Instantiate(Resources.Load("UIObj/UI_loading"));
+		Instantiate(Resources.Load("UIObj/UI_loading"));
 	}
 	private IEnumerator StartAR()
 	{
@@ -69,7 +69,7 @@ public class webview : MonoBehaviour
 	public void ToVR()
 	{
 		StartCoroutine (StartVR());
-		GameObject loading = (GameObject)Instantiate(Resources.Load("UIObj/UI_loading"));
+		Instantiate(Resources.Load("UIObj/UI_loading"));
 	}
 	private IEnumerator StartVR()
 	{

@@ -350,13 +350,13 @@ public class BundleMain : MonoBehaviour
             UIObj = Instantiate(Resources.Load("UIObj/UI_loading")) as GameObject;
             UIObj.GetComponent<UI_animation>().needBar = true;
 
-            string[] temp = new string[VRBundleName.Length + ARBundleName.Length];
-            VRBundleName.CopyTo(temp,0);
-            ARBundleName.CopyTo(temp,VRBundleName.Length);
+            string[] VRSceneBundleName = new string[VRBundleName.Length + ARBundleName.Length];
+            VRBundleName.CopyTo(VRSceneBundleName,0);
+            ARBundleName.CopyTo(VRSceneBundleName,VRBundleName.Length);
 
             UIObj.GetComponent<UI_animation>().totalCount = VRBundleName.Length + ARBundleName.Length;
 
-            StartCoroutine(LoadBundle(temp));
+            StartCoroutine(LoadBundle(VRSceneBundleName));
             loadVRbundleFinish = true;
         }
         else if (Application.loadedLevelName == "Photo")

@@ -143,20 +143,20 @@ public class UI_showDrawCard : MonoBehaviour
 				hideCard.Add(i.ToString());
 			}
 
-			string[] temp = PlayerPrefs.GetString("login").Split('*');
+			string[] hideCardAccount = PlayerPrefs.GetString("login").Split('*');
 
-			for(int i = 0; i < temp.Length; i++)
+			for(int i = 0; i < hideCardAccount.Length; i++)
 			{
-				if(temp[i].Length > 1 && temp[i] != "-2")
+				if(hideCardAccount[i].Length > 1 && hideCardAccount[i] != "-2")
 				{
-					string[] temp2 = temp[i].Split('&');
+					string[] hideNum = hideCardAccount[i].Split('&');
 
-					if(temp2[0] != "-1")
+					if(hideNum[0] != "-1")
 					{
-						hideCard.Remove(temp2[0]);
+						hideCard.Remove(hideNum[0]);
 					}
 
-					hideCard.Remove(temp2[1]);
+					hideCard.Remove(hideNum[1]);
 				}
 			}
 

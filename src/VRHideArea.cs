@@ -19,22 +19,22 @@ public class VRHideArea : MonoBehaviour {
         {
             if (hideCardAccount[a] != "0" && hideCardAccount[a] != "-2")
             {
-                string[] SetNum = hideCardAccount[a].Split('&');
+                string[] hideNum = hideCardAccount[a].Split('&');
 
-                if (SetNum[0] != "-1")
+                if (hideNum[0] != "-1")
                 {
-                    hideCard[(int.Parse(SetNum[0]) - 1)].transform.parent = pos[a].transform;
-                    hideCard[(int.Parse(SetNum[0]) - 1)].GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-                    hideCard[(int.Parse(SetNum[0]) - 1)].GetComponent<HideTransfer>().hide_mapID = a;
-                    hideCard[(int.Parse(SetNum[0]) - 1)].GetComponent<HideTransfer>().VRMainCS = VRMainCS;
-                    hideCard[(int.Parse(SetNum[0]) - 1)].SetActive(true);
+                    hideCard[(int.Parse(hideNum[0]) - 1)].transform.parent = pos[a].transform;
+                    hideCard[(int.Parse(hideNum[0]) - 1)].GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+                    hideCard[(int.Parse(hideNum[0]) - 1)].GetComponent<HideTransfer>().hide_mapID = a;
+                    hideCard[(int.Parse(hideNum[0]) - 1)].GetComponent<HideTransfer>().VRMainCS = VRMainCS;
+                    hideCard[(int.Parse(hideNum[0]) - 1)].SetActive(true);
                 }
 
-                hideCard[(int.Parse(SetNum[1]) - 1)].transform.parent = pos[a + 6].transform;
-                hideCard[(int.Parse(SetNum[1]) - 1)].GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
-                hideCard[(int.Parse(SetNum[1]) - 1)].GetComponent<HideTransfer>().hide_mapID = a;
-                hideCard[(int.Parse(SetNum[1]) - 1)].GetComponent<HideTransfer>().VRMainCS = VRMainCS;
-                hideCard[(int.Parse(SetNum[1]) - 1)].SetActive(true);
+                hideCard[(int.Parse(hideNum[1]) - 1)].transform.parent = pos[a + 6].transform;
+                hideCard[(int.Parse(hideNum[1]) - 1)].GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+                hideCard[(int.Parse(hideNum[1]) - 1)].GetComponent<HideTransfer>().hide_mapID = a;
+                hideCard[(int.Parse(hideNum[1]) - 1)].GetComponent<HideTransfer>().VRMainCS = VRMainCS;
+                hideCard[(int.Parse(hideNum[1]) - 1)].SetActive(true);
             }
         }
     }

@@ -205,25 +205,25 @@ public class VRMain : MonoBehaviour {
 			hideCard.Add(i.ToString());
 		}
 
-		string[] cardList = PlayerPrefs.GetString("login").Split('*');
+		string[] hideCardAccount = PlayerPrefs.GetString("login").Split('*');
 
-		int num = 0;
+		int drawMapIndex = 0;
 
-		for(int i=0; i<cardList.Length; i++){
-			Debug.Log(cardList[i]);
-			if(cardList[i].Length > 1 && cardList[i] != "-2"){
-				string[] str = cardList[i].Split('&');
+		for(int i=0; i<hideCardAccount.Length; i++){
+			Debug.Log(hideCardAccount[i]);
+			if(hideCardAccount[i].Length > 1 && hideCardAccount[i] != "-2"){
+				string[] hideNum = hideCardAccount[i].Split('&');
 
-				if(str[0] != "-1"){
-					hideCard.Remove(str[0]);
+				if(hideNum[0] != "-1"){
+					hideCard.Remove(hideNum[0]);
 				}else {
-					num = i;
+					drawMapIndex = i;
 					drawCardRound = 2;
-					drawCard1 = str[1];
+					drawCard1 = hideNum[1];
 				}
-				hideCard.Remove(str[1]);
-			}else if(cardList[i] == "-2"){
-				num = i;
+				hideCard.Remove(hideNum[1]);
+			}else if(hideCardAccount[i] == "-2"){
+				drawMapIndex = i;
 				drawCardRound = 1;
 			}
 		}
@@ -231,7 +231,7 @@ public class VRMain : MonoBehaviour {
 		ShowChangePageEffect();
 
 		drawCardObj = Instantiate(Resources.Load("UIObj/UI_drawCard")) as GameObject;
-		drawCardScene = "UI_VRMap" + (num + 1).ToString();
+		drawCardScene = "UI_VRMap" + (drawMapIndex + 1).ToString();
 		drawCardObj.transform.FindChild("scrollView").GetComponent<ScrollViewMove>().hideCardName = new string[hideCard.Count];
 		for(int i=0; i<hideCard.Count; i++) {
 			drawCardObj.transform.FindChild("scrollView").GetComponent<ScrollViewMove>().hideCardName[i] = hideCard[i];
